@@ -84,9 +84,8 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "CLASS_NAME";
 
                     _UID02186AV.ZZPanels["UID02186A", "lookup"] = _UID02186AV.ZZLookup;
-                    // The lookup text, not a column name, is stored as the column here. ACTIVETAB
-                    // later copies it back into ZZWebOption.
-                    _UID02186AV.ZZPanels["UID02186A", "column"] = _UID02186AV.ZZLookup;
+                    // The column searched is stored, so ACTIVETAB copies it back into ZZWebOption.
+                    _UID02186AV.ZZPanels["UID02186A", "column"] = "CLASS_NAME";
                 }
             }
             else if (cDefined_Code == "PICKUP")
@@ -387,6 +386,7 @@ namespace Ixlelin.UserPanel
 			base.ZZEventArgs = _UID02186AV.ZZEventArgs;
 			base.ZZVIEW_STATUS_CODE = _UID02186AV.ZZVIEW_STATUS_CODE;
 			_UID02186AM.ZZLOGON_ID = _UID02186AV.ZZLOGON_ID;
+			_UID02186AM.LOGON_LANG = _UID02186AV.LOGON_LANG;
 
 			_UID02186AV.setValue();
 		}
