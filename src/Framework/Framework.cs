@@ -149,9 +149,11 @@ namespace Ixlelin.Framework
 			return HttpContext.Current == null ? "" : HttpContext.Current.Request[name] ?? "";
 		}
 
+		static string _DbName;
+
 		public static string DbName()
 		{
-			return ConfigurationManager.AppSettings["DbName"] ?? "";
+			return _DbName ?? (_DbName = ConfigurationManager.AppSettings["DbName"] ?? "");
 		}
 	}
 }

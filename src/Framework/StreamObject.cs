@@ -178,6 +178,8 @@ namespace Dot.StreamObject
 	public class StreamContext
 	{
 		static Dictionary<string, List<string>> _PrimaryKeys = new Dictionary<string, List<string>>();
+		// Read once: the config does not change while the application runs.
+		static ConnectionStringSettingsCollection _Settings;
 		string _ConnectionString;
 		NpgsqlConnection _Connection;
 		NpgsqlTransaction _Transaction;
@@ -186,7 +188,8 @@ namespace Dot.StreamObject
 
 		public StreamContext(string dbName)
 		{
-			ConnectionStringSettings setting = ConfigurationManager.ConnectionStrings[dbName];
+			_Settings = _Settings ?? ConfigurationManager.ConnectionStrings;
+			ConnectionStringSettings setting = _Settings[dbName];
 			_ConnectionString = setting == null ? "" : setting.ConnectionString;
 		}
 
