@@ -288,7 +288,7 @@ namespace Ixlelin.Framework.Business
 
 		public void LoadCaption()
 		{
-			foreach (VContexts row in VContexts.Rows(new StreamContext(DbName), "SELECT LABEL_ID, LANG_NAME FROM ZULABELM ORDER BY LANG_CODE DESC"))
+			foreach (VContexts row in VContexts.Rows(new StreamContext(DbName), "SELECT LABEL_ID, LANG_NAME FROM ZULABELM"))
 			{
 				_Captions[row["LABEL_ID"]] = row["LANG_NAME"];
 			}
