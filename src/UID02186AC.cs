@@ -355,6 +355,9 @@ namespace Ixlelin.UserPanel
             }
             catch (Exception e)
             {
+                // for View Only
+                _UID02186AV.Exceptions.Add(new LogisticException("UID02186A", "SystemError", e.Message));
+
                 ZZTrace.Error(ZFILE_NAME,e);
                 try
                 {

@@ -162,7 +162,7 @@ namespace Ixlelin.UserPanel
 				
 			QueryRows objQueryRow = new QueryRows(Trans);
 			objQueryRow.CommandText = objZZQLite.SQLStatement;
-			objQueryRow.Top = 10;
+			objQueryRow.Top = objEventArgs.Top + 1;
 			objQueryRow.Open();
 				
 			Wxf wxf = new Wxf();

@@ -56,6 +56,9 @@ namespace UID02186A.Tests
 			Assert.Equal(2, wxf.Rows.Count);
 			Assert.Equal("XSMALL", wxf.Rows[1]["CLASS_NAME"]);
 			Assert.Equal(Entity("SIZE", "XSMALL", "CM", "").PK_DATA, wxf.Rows[1]["PK_DATA"]);
+			args = new XEventArgs();
+			args.Top = 12;
+			Assert.Equal(13, Model().Search(args, new UID02186AE()).Wxf.Rows.Count);
 		}
 
 		[Fact]

@@ -103,6 +103,7 @@ namespace UID02186A.Tests
 			Assert.Equal("ADDNEW", Value(html, "ZZVIEW_STATUS_CODE"));
 			Assert.Equal("#000", Value(html, "Txt_ZNCSSTBM_Attribute_DATA"));
 			Assert.Contains("CLASS_NAME: DataMiss", Post("admin-block", "SAVE", "VIEW", "ADDNEW", Record("COLOR", "", "RGB", "")));
+			Assert.Contains("UID02186A: SystemError", Post("admin-block", "SAVE", "VIEW", "ADDNEW", Record("COLOR", "TEAL", "", "ABCDEFGHIJKLMNOPQRSTUVWXYZ:1")));
 		}
 
 		[Fact]
