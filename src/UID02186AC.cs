@@ -383,7 +383,6 @@ namespace Ixlelin.UserPanel
 		public override void OnInit(HttpContext objHttpContext)
 		{
 			_UID02186AV.OnInit(objHttpContext);
-			base.DbName = _UID02186AV.DbName;
 
 			base.DbName = _UID02186AV.DbName;
 			base.ZZEventArgs = _UID02186AV.ZZEventArgs;
