@@ -167,9 +167,8 @@ namespace Ixlelin.UserPanel
 				
 			Wxf wxf = new Wxf();
 			wxf.XDeclareStart();
-			foreach(AttributeMapping mapping in objZZQLite.AttributeMappings)
+			foreach(AttributeMapping objItem in objZZQLite.AttributeMappings)
 			{
-				AttributeMapping objItem = mapping;
 				wxf.XDeclare(objItem);
 			}
 			wxf.XDeclareFinal();
@@ -184,9 +183,8 @@ namespace Ixlelin.UserPanel
 				wxf.AddNew();
 				
 				int i = 0;
-				foreach(AttributeMapping mapping in objZZQLite.AttributeMappings)
+				foreach(AttributeMapping objItem in objZZQLite.AttributeMappings)
 				{
-					AttributeMapping objItem = mapping;
 					object Data = objQueryRow[i];
 					
 					wxf[objItem.Name] = Data;
@@ -376,7 +374,7 @@ namespace Ixlelin.UserPanel
 			}
 			else
 			{
-				ZNCSSTBMEntity objZNCSSTBMEntity = (ZNCSSTBMEntity) objZNCSSTBMList[0];
+				ZNCSSTBMEntity objZNCSSTBMEntity = objZNCSSTBMList[0];
 				
 				ZZTrace.IXLELIN_DEBUG_LOG = true;
 				
