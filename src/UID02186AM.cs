@@ -282,11 +282,11 @@ namespace Ixlelin.UserPanel
 				case "LOOKUP":
 					ZZTrace.Debug(ZFILE_NAME, "...LOOKUP_COLUMN_NAME...["+objEventArgs.Data["LOOKUP_COLUMN_NAME"]);
 					ZZTrace.Debug(ZFILE_NAME, "...LOOKUP_DATA...["+objEventArgs.Data["LOOKUP_DATA"]);
-					string lbl_ColumnName = objEventArgs.Data["LOOKUP_COLUMN_NAME"];
-					string para2 = objEventArgs.Data["LOOKUP_DATA"];
+					string lookupColumnName = objEventArgs.Data["LOOKUP_COLUMN_NAME"];
+					string lookupData = objEventArgs.Data["LOOKUP_DATA"];
 					
-					lbl_ColumnName = lbl_ColumnName + ";";
-					String[] ColumnName = lbl_ColumnName.Split(';');
+					lookupColumnName = lookupColumnName + ";";
+					String[] ColumnName = lookupColumnName.Split(';');
 					
 					for(int i = 0; i < ColumnName.Length; i++)
 					{
@@ -294,11 +294,11 @@ namespace Ixlelin.UserPanel
 						if (objEventArgs.Data.Count > 1)
 						{
 							Condition xCondition = objCondition.NewCondition();
-							xCondition.Expression(CN, para2);
+							xCondition.Expression(CN, lookupData);
 						}
 						else
 						{
-							objCondition.Expression(CN, para2);
+							objCondition.Expression(CN, lookupData);
 						}
 					}
 					
