@@ -23,7 +23,7 @@ namespace Ixlelin.UserPanel
         private StreamContext Trans;
         public List<LogisticException> Exceptions = new List<LogisticException>();
 
-        #region  pivte processor object / 
+        #region  private processor object
         private XForm oXForm;
         ZZDocsPermission _DocsPermission = new ZZDocsPermission();
         XStatus _STATUS_DATA = new XStatus();
@@ -424,7 +424,7 @@ namespace Ixlelin.UserPanel
             _WebOption.STATUS_CODE = "VIEW";
             _WebOption.VIEW_STATUS_CODE = "VIEW";
 
-            //var 1. 查询存在内容
+            //查询存在内容
 			bool lookUpAnyColumn = oZZSetting.getBoolean("ZZLOOKUP_ANY_COLUMN", "YES");
             // When the setting is on (it defaults to "YES"), "search any column" is added as the
             // first option. The selector is then switched to HIDDEN, so users search all columns
@@ -623,7 +623,7 @@ namespace Ixlelin.UserPanel
             }//foreach loop on _ZZCDFElects ends here....
             #region Privilege Right Block..................
 
-            #region  权限关联     _22.1//
+            #region  权限关联
             // Security codes, security right, stage and add/change audit fields are added only
             // when the logged-on user holds the SECURITY_CODE right on this screen. Otherwise they
             // are never placed on the form.
@@ -690,7 +690,7 @@ namespace Ixlelin.UserPanel
 
             #endregion
 
-            #region  工作区明细数据_23.36//
+            #region  工作区明细数据
             // The directory code box is always added but marked HIDDEN. Index 102002 places it
             // just after the theme code.
             objDATA_VFS_UXDIR_CODE.Name = "Txt_DATA_VFS_UXDIR_CODE";
@@ -702,7 +702,7 @@ namespace Ixlelin.UserPanel
             oXForm.AddObject(objDATA_VFS_UXDIR_CODE);
             #endregion
 
-            #region  系统数据_23.41//
+            #region  系统数据
             objZNCSSTBM_XUID_CODE.NEW_LINE = true;
             objZNCSSTBM_XUID_CODE.Name = "Txt_ZNCSSTBM_XUID_CODE";
             objZNCSSTBM_XUID_CODE.Caption = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
@@ -710,7 +710,6 @@ namespace Ixlelin.UserPanel
             // AuthObject like the audit fields.
             objZNCSSTBM_XUID_CODE.Text = "UID02186A";
             oXForm.AuthObject(objZNCSSTBM_XUID_CODE);
-            string lbl_XUID_CODE = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
             #endregion Data Block Ends................................................EndBlock
 
             #endregion RightBlock Ends Here...........................................EndBlock
@@ -761,7 +760,7 @@ namespace Ixlelin.UserPanel
             // Grid view status and stage are copied into the panel so the page can read them.
             objWebPanels.setValue("UID02186A", "view_status", _WebCellsPanel.VIEW_STATUS);
             objWebPanels["UID02186A", "stage"] = ZZVIEW_STAGEU_CODE;
-            #region Block_Guid_21//界面//
+            #region 界面
 
             //-----------------------------
             dbToolbar oTools = new dbToolbar();
@@ -801,7 +800,7 @@ namespace Ixlelin.UserPanel
             oWindow.VIEW_STAGEU_CODE = ZZVIEW_STAGEU_CODE;
             #endregion
 
-            #region 調入表格_51
+            #region 調入表格
             _WebCellsPanel.Trans = Trans;
             _WebCellsPanel.VIEW_STATUS_CODE = ZZVIEW_STATUS_CODE;
             _WebCellsPanel.VIEW_STAGEU_CODE = ZZVIEW_STAGEU_CODE;
